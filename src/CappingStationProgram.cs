@@ -126,31 +126,7 @@ namespace ProConOS_eCLR
 			[FUNCTION_BLOCK]
 			public TON RESET_CC6;
 
-			public bool LARM_HANTERING__564;
-
-			public bool LARM_HANTERING__565;
-
 			public __CSS __css;
-
-			public bool __temp_1;
-
-			public bool __temp_2;
-
-			public bool __temp_3;
-
-			public bool __temp_4;
-
-			public bool __temp_5;
-
-			public bool __temp_6;
-
-			public bool __temp_7;
-
-			public bool __temp_8;
-
-			public bool __temp_9;
-
-			public bool __temp_10;
 
 			public bool __temp_11;
 
@@ -343,46 +319,15 @@ namespace ProConOS_eCLR
 				
 				// Each nozzle faults when its valve output has been on past the limit and its
 				// level sensor IB_1_n has not tripped; the six results are OR-ed step by step
-				// through the temporaries.
-				__temp_1 = (this.T_A_FILLING_BOTTLE_1.Q & !(ResGlobalVars.IB_1_1));
-				
-				
-				__temp_2 = (this.T_A_FILLING_BOTTLE_2.Q & !(ResGlobalVars.IB_1_2));
-				
-				
-				__temp_3 = (__temp_1 | __temp_2);
-				
-				
-				__temp_4 = (this.T_A_FILLING_BOTTLE_3.Q & !(ResGlobalVars.IB_1_3));
-				
-				
-				__temp_5 = (__temp_3 | __temp_4);
-				
-				
-				__temp_6 = (this.T_A_FILLING_BOTTLE_4.Q & !(ResGlobalVars.IB_1_4));
-				
-				
-				__temp_7 = (__temp_5 | __temp_6);
-				
-				
-				__temp_8 = (this.T_A_FILLING_BOTTLE_5.Q & !(ResGlobalVars.IB_1_5));
-				
-				
-				__temp_9 = (__temp_7 | __temp_8);
-				
-				
-				__temp_10 = (this.T_A_FILLING_BOTTLE_6.Q & !(ResGlobalVars.IB_1_6));
-				
-				
-				this.LARM_HANTERING__564 = (__temp_9 | __temp_10);
-				
-				
+				// into the combined fill fault.
 				// The combined fill fault becomes A_FILLING_BOTTLES only while
 				// bAlarmUseFillLevelTimeAlarm is set.
-				this.LARM_HANTERING__565 = (ResGlobalVars.bAlarmUseFillLevelTimeAlarm & this.LARM_HANTERING__564);
-				
-				
-				ResGlobalVars.A_FILLING_BOTTLES = this.LARM_HANTERING__565;
+				ResGlobalVars.A_FILLING_BOTTLES = (ResGlobalVars.bAlarmUseFillLevelTimeAlarm & ((this.T_A_FILLING_BOTTLE_1.Q & !(ResGlobalVars.IB_1_1))
+					| (this.T_A_FILLING_BOTTLE_2.Q & !(ResGlobalVars.IB_1_2))
+					| (this.T_A_FILLING_BOTTLE_3.Q & !(ResGlobalVars.IB_1_3))
+					| (this.T_A_FILLING_BOTTLE_4.Q & !(ResGlobalVars.IB_1_4))
+					| (this.T_A_FILLING_BOTTLE_5.Q & !(ResGlobalVars.IB_1_5))
+					| (this.T_A_FILLING_BOTTLE_6.Q & !(ResGlobalVars.IB_1_6))));
 				
 				
 				T_A_BOTTLE_PRESSURE.PT = ((*ResGlobalVars.__R).TIMER_A_BOTTLE_PRESSURE);
