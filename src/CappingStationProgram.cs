@@ -128,12 +128,6 @@ namespace ProConOS_eCLR
 
 			public __CSS __css;
 
-			public bool __temp_11;
-
-			public bool __temp_12;
-
-			public bool __temp_13;
-
 
 		/// <summary>
 		/// Every timer and counter must be initialised here before the first __Process call, or it
@@ -343,12 +337,9 @@ namespace ProConOS_eCLR
 				ResGlobalVars.A_BOTTLES_PRESSURE_NOT = (!(ResGlobalVars.FYLL_STEG_STARTAD) & !(ResGlobalVars.OCO_1) & ResGlobalVars.IT_1 & ResGlobalVars.NeverHappen);
 				
 				
-				__temp_11 = (((((ResGlobalVars.IB_1_1 | ResGlobalVars.IB_1_2) | ResGlobalVars.IB_1_3) | ResGlobalVars.IB_1_4) | ResGlobalVars.IB_1_5) | ResGlobalVars.IB_1_6);
-				
-				
 				// A level sensor that is on while no fill step is running raises
 				// A_FILLING_BOTTLES_NOT.
-				ResGlobalVars.A_FILLING_BOTTLES_NOT = (!(ResGlobalVars.FYLL_STEG_STARTAD) & __temp_11);
+				ResGlobalVars.A_FILLING_BOTTLES_NOT = (!(ResGlobalVars.FYLL_STEG_STARTAD) & (ResGlobalVars.IB_1_1 | ResGlobalVars.IB_1_2 | ResGlobalVars.IB_1_3 | ResGlobalVars.IB_1_4 | ResGlobalVars.IB_1_5 | ResGlobalVars.IB_1_6));
 				
 				
 				// A cap feeder counts one missed cap when INC_n stays off for 2000 ms outside a
@@ -499,16 +490,13 @@ namespace ProConOS_eCLR
 				
 				// The summary also includes A_BOTTLES_POS, which this program never writes, so it
 				// is read as set elsewhere in this cycle or left from an earlier one.
-				__temp_12 = ((((((((((((((ResGlobalVars.A_STOP | ResGlobalVars.A_DOOR_1) | ResGlobalVars.A_DOOR_2) | ResGlobalVars.A_AUTO) | ResGlobalVars.A_BOTTLES_POS) | ResGlobalVars.A_BOTTLES_PRESSURE) | ResGlobalVars.A_CAPPING_CYL_DOWN) | ResGlobalVars.A_CAPPING_CYL_UP) | ResGlobalVars.A_FILLING_BOTTLES) | ResGlobalVars.A_FILLING_CYL_DOWN) | ResGlobalVars.A_FILLING_CYL_UP) | ResGlobalVars.A_PUSHER_CYL_IN) | ResGlobalVars.A_PUSHER_CYL_OUT) | ResGlobalVars.A_BOTTLES_PRESSURE_NOT));
-				
-				
 				// The unexpected-level alarm reaches the summary only in AUTO mode.
-				__temp_13 = (ResGlobalVars.A_FILLING_BOTTLES_NOT & ResGlobalVars.AUTO);
-				
-				
 				// SUMMALARM is true while any single alarm is true and clears itself when all of
 				// them do.
-				ResGlobalVars.SUMMALARM = (((((((__temp_12 | __temp_13) | ResGlobalVars.A_NO_CAPS1) | ResGlobalVars.A_NO_CAPS2) | ResGlobalVars.A_NO_CAPS3) | ResGlobalVars.A_NO_CAPS4) | ResGlobalVars.A_NO_CAPS5) | ResGlobalVars.A_NO_CAPS6);
+				ResGlobalVars.SUMMALARM = (ResGlobalVars.A_STOP | ResGlobalVars.A_DOOR_1 | ResGlobalVars.A_DOOR_2 | ResGlobalVars.A_AUTO | ResGlobalVars.A_BOTTLES_POS | ResGlobalVars.A_BOTTLES_PRESSURE | ResGlobalVars.A_CAPPING_CYL_DOWN | ResGlobalVars.A_CAPPING_CYL_UP
+					| ResGlobalVars.A_FILLING_BOTTLES | ResGlobalVars.A_FILLING_CYL_DOWN | ResGlobalVars.A_FILLING_CYL_UP | ResGlobalVars.A_PUSHER_CYL_IN | ResGlobalVars.A_PUSHER_CYL_OUT | ResGlobalVars.A_BOTTLES_PRESSURE_NOT
+					| (ResGlobalVars.A_FILLING_BOTTLES_NOT & ResGlobalVars.AUTO)
+					| ResGlobalVars.A_NO_CAPS1 | ResGlobalVars.A_NO_CAPS2 | ResGlobalVars.A_NO_CAPS3 | ResGlobalVars.A_NO_CAPS4 | ResGlobalVars.A_NO_CAPS5 | ResGlobalVars.A_NO_CAPS6);
 		}
 	}
 }
